@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class PurchaseSkin : MonoBehaviour {
+	public static int equippedSkin;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class RevolveAroundPlayer : MonoBehaviour {
+	public static bool isThrowing;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class Score : MonoBehaviour {
+	public static List<GameObject> projectileList = new List<GameObject> ();
+}
