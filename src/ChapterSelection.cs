@@ -13,7 +13,6 @@ public class ChapterSelection : MonoBehaviour {
 
 		chapterList = new List<GameObject> ();
 		chapterList.AddRange (GameObject.FindGameObjectsWithTag("Chapter"));
-		// Order follows object names as strings, so "Chapter10" sorts before "Chapter2".
 		chapterList.Sort (list);
 	}
 
@@ -48,6 +47,6 @@ public class ChapterSelection : MonoBehaviour {
 
 class ListSort : IComparer<GameObject> {
 	public int Compare(GameObject obj1, GameObject obj2) {
-		return obj1.name.CompareTo(obj2.name);
+		return obj1.name.Length != obj2.name.Length ? obj1.name.Length.CompareTo(obj2.name.Length) : obj1.name.CompareTo(obj2.name);
 	}
 }

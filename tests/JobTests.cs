@@ -83,15 +83,18 @@ public class JobTests {
 
 	[Fact]
 	public void ArrowsAndSwipesWalkTheChaptersInOrder () {
-		Load ("Main");
+		SceneManager.LoadScene ("Main");
+		new GameObject ("Chapter10") { tag = "Chapter" };
+		Engine.Step (0.1f);
 		var c = Find<ChapterSelection> ("Chapters");
 		var list = ChapterSelection.chapterList;
-		Assert.Equal (new[] { "Chapter1", "Chapter2", "Chapter3" }, list.Select (o => o.name));
+		Assert.Equal (new[] { "Chapter1", "Chapter2", "Chapter3", "Chapter10" }, list.Select (o => o.name));
 		Assert.Equal ((false, true), (c.leftArrow.activeSelf, c.rightArrow.activeSelf));
 		c.SwipeRight (null);
 		Assert.Equal ((false, true), (list[0].activeSelf, list[1].activeSelf));
 		c.SwipeLeft (null);
 		Assert.Equal ((true, false), (list[0].activeSelf, list[1].activeSelf));
+		c.SwipeRight (null);
 		c.SwipeRight (null);
 		c.SwipeRight (null);
 		Engine.Step (0.1f);
