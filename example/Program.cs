@@ -95,7 +95,7 @@ public static class Program {
 	public static void Main () {
 		SceneManager.sceneLoaded = BuildScene;
 		Do ("Start", () => SceneManager.LoadScene ("Main"), () => $"equipped skin {PurchaseSkin.equippedSkin}, background scale {GameObject.Find ("Background").transform.localScale}");
-		Do ("Play", Press (b => b.DelayForPlay ()), () => "", 0.2f);
+		Do ("Play", Press (b => b.DelayForPlay ()), () => $"health {Find<PlayerHealth> ("Player").health}", 0.2f);
 		var actions = Find<ActionButtons> ("ActionButtons");
 		var player = Find<PlayerHealth> ("Player");
 		var shield = actions.shield.GetComponent<Shield> ();
@@ -122,7 +122,7 @@ public static class Program {
 		Do ("Resume", Press (b => b.DelayForResume ()), () => $"pause panel shown {pausePanel.activeSelf}", 0.2f);
 		Do ("Store", Press (b => b.DelayForStore ()), () => $"skin panel shown {GameObject.Find ("Skin") != null}", 0.2f);
 		Do ("Close skin", Press (b => b.DelayForBackToStore ()), () => $"skin panel shown {GameObject.Find ("Skin") != null}", 0.2f);
-		Do ("Main menu", Press (b => b.DelayForBackToMainMenu ()), () => "", 0.2f);
+		Do ("Main menu", Press (b => b.DelayForBackToMainMenu ()), () => $"equipped skin {PurchaseSkin.equippedSkin}", 0.2f);
 
 		var chapters = Find<ChapterSelection> ("Chapters");
 		string arrows () => $"chapters shown {string.Join (",", ChapterSelection.chapterList.Where (c => c.activeSelf).Select (c => c.name))}, left arrow {chapters.leftArrow.activeSelf}, right arrow {chapters.rightArrow.activeSelf}";
