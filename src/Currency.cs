@@ -41,11 +41,13 @@ public class Currency : MonoBehaviour {
 
 	public void Save(){
 		BinaryFormatter binaryFormatter = new BinaryFormatter ();
-		FileStream file = File.Create (Application.persistentDataPath + DataManager.filepath);
+		binaryFormatter.Binder = new SaveDataBinder ();
+		FileStream file = File.Open (Application.persistentDataPath + DataManager.filepath, FileMode.OpenOrCreate);
 
-		SaveData data = new SaveData ();
+		SaveData data = file.Length > 0 ? (SaveData) binaryFormatter.Deserialize (file) : new SaveData ();
 		data.coin = coin;
 
+		file.Position = 0;
 		binaryFormatter.Serialize (file, data);
 		file.Close ();
 	}

@@ -34,7 +34,7 @@ public class ProjectileMovement : MonoBehaviour {
 			weapon = GameObject.FindGameObjectWithTag ("Weapon");
 		}
 
-		if (weapon.name == "Shield") {
+		if (weapon != null && weapon.name == "Shield") {
 			shieldSc = weapon.GetComponent<Shield> ();
 		}
 

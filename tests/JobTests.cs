@@ -57,6 +57,7 @@ public class JobTests {
 		Assert.False (a.skillButton.interactable);
 		Engine.Step (0.5f);
 		Assert.Empty (Shown ("Weapon"));
+		Spawn ();
 		Assert.False (a.skillButton.interactable);
 		Engine.Step (20);
 		Assert.True (a.skillButton.interactable);
@@ -125,6 +126,11 @@ public class JobTests {
 		PurchaseSkin.equippedSkin = 7;
 		Load ("Main");
 		Assert.Equal (0, PurchaseSkin.equippedSkin);
+		using (var file = File.Create (Application.persistentDataPath + DataManager.filepath))
+			new BinaryFormatter ().Serialize (file, new SaveData { skin = 1 });
+		Currency.currency.Save ();
+		Load ("Main");
+		Assert.Equal (1, PurchaseSkin.equippedSkin);
 	}
 
 	[Fact]
