@@ -111,7 +111,7 @@ public static class Program {
 
 		GameObject projectile = null;
 		string hit () => $"{(projectile = GameObject.Find ("Projectile(Clone)") ?? projectile).name} velocity {projectile.GetComponent<Rigidbody> ().velocity}, shown {projectile.activeSelf}, destroyed {projectile == null}, in list {Score.projectileList.Count}, health {player.health}, toughness {shield.toughness}";
-		Do ("Throw", () => { actions.AttackMode (); RevolveAroundPlayer.isThrowing = true; }, hit);
+		Do ("Throw", () => RevolveAroundPlayer.isThrowing = true, hit);
 		Do ("Hit player", () => projectile.SendMessage ("OnTriggerEnter", player.GetComponent<Collider> ()), hit);
 		Do ("Throw again", () => { actions.DefendMode (); Throw.thrown = false; }, hit);
 		Do ("Shield block", () => projectile.SendMessage ("OnTriggerEnter", actions.shield.GetComponent<Collider> ()), hit);
