@@ -15,9 +15,6 @@ public class ActionButtons : MonoBehaviour {
 
 	private bool usingSkill;
 
-	/// <summary>
-	/// LevelUpSkill uses its own literals of 1 and 0.5, so these constants do not affect it.
-	/// </summary>
 	private const int maxSkillLevel = 5;
 	private const float activeTimeInc = 0.5f;
 	private const float cooldownTimeDec = 1f;
@@ -96,8 +93,8 @@ public class ActionButtons : MonoBehaviour {
 	/// </summary>
 	public void LevelUpSkill(){
 		skillLevel += 1;
-		skillCooldownTime -= 1;
-		skillActiveTime += 0.5f;
+		skillCooldownTime -= cooldownTimeDec;
+		skillActiveTime += activeTimeInc;
 		skillButtonText.text = "Lvl " + skillLevel;
 	}
 

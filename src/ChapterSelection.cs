@@ -9,11 +9,9 @@ public class ChapterSelection : MonoBehaviour {
 	public GameObject leftArrow, rightArrow;
 	private int curPos;
 	void Start () {
-		ListSort list = new ListSort();
-
 		chapterList = new List<GameObject> ();
 		chapterList.AddRange (GameObject.FindGameObjectsWithTag("Chapter"));
-		chapterList.Sort (list);
+		chapterList.Sort (new ListSort ());
 	}
 
 	void Update () {
