@@ -10,8 +10,8 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // The scripts keep statics, so the tests run one at a time, each from a fresh save folder.
-public class JobTests {
-	public JobTests () {
+public class GameTests {
+	public GameTests () {
 		Application.persistentDataPath = Directory.CreateTempSubdirectory ().FullName;
 		if (Currency.currency != null) Object.Destroy (Currency.currency.gameObject);
 		Currency.currency = null;
